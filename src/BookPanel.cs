@@ -485,3 +485,9 @@ public class BookPanel : MonoBehaviour
         return listSeek;
     }
 }
+
+public enum viewType
+{
+    LIST,
+    GRID
+}

@@ -135,3 +135,11 @@ public class GameManager : MonoBehaviour {
         PlayerPrefs.DeleteAll();
     }
 }
+
+public enum SCREEN
+{
+    BOOK_SCREEN,
+    STORY_SCREEN,
+    EXIT_SCREEN,
+    SETTING_SCREEN
+}

@@ -42,7 +42,7 @@ public class UserManager
 
     public void SetUser(string data)
     {
-        
+        user = User.CreateFromJSON(data);
     }
 
     public void GetUser(string data)
