@@ -49,10 +49,10 @@ public class SoundManager : MonoBehaviour
         {
             ambientVol = 0.75f;
             clipVol = 1.0f;
+            PlayerPrefs.SetInt("firsttime", 1);
         }
         else
         {
-            PlayerPrefs.SetInt("firsttime", 1);
             ambientVol = PlayerPrefs.GetFloat("ambvol");
             clipVol = PlayerPrefs.GetFloat("clipvol");
         }
@@ -60,8 +60,8 @@ public class SoundManager : MonoBehaviour
         bgSource.loop = true;
         clipSource = gameObject.AddComponent<AudioSource>();
 
-        bgSource.volume = ambientVol;
-        clipSource.volume = clipVol;
+        AMB_VOL = ambientVol;
+        CLIP_VOL = clipVol;
     }
 
     public void playAmbientSound(string s)

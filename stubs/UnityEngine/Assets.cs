@@ -200,7 +200,7 @@ namespace UnityEngine
 
         public static void SetFloat(string key, float value)
         {
-            Set(key, (double)value);
+            Set(key, value);
         }
 
         public static void DeleteAll()
