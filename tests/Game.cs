@@ -12,6 +12,7 @@ using Xunit;
 static class Game
 {
     static StringWriter log = new StringWriter();
+    static TextWriter writer = TextWriter.Synchronized(log);
 
     public static void Load(string scene, bool keepPrefs = false)
     {
@@ -25,7 +26,8 @@ static class Game
             Environment.SetEnvironmentVariable("ANALYTICS_URL", "http://127.0.0.1:1/");
         }
         log = new StringWriter();
-        Console.SetOut(log);
+        writer = TextWriter.Synchronized(log);
+        Console.SetOut(writer);
         Scenes.Register();
         SceneManager.LoadScene(scene);
     }
@@ -55,10 +57,28 @@ static class Game
     /// <summary>What was printed since the last call; never an exception.</summary>
     public static string Output()
     {
-        string text = log.ToString();
-        log.GetStringBuilder().Clear();
+        string text;
+        lock (writer)
+        {
+            text = log.ToString();
+            log.GetStringBuilder().Clear();
+        }
         Assert.DoesNotContain("Exception", text);
         return text;
+    }
+
+    /// <summary>Runs frames until the output holds the text, for answers over real HTTP.</summary>
+    public static string Await(string text)
+    {
+        string output = string.Empty;
+        for (int i = 0; i < 300 && !output.Contains(text); i++)
+        {
+            Player.Step(Player.FrameTime);
+            System.Threading.Thread.Sleep(10);
+            output += Output();
+        }
+        Assert.Contains(text, output);
+        return output;
     }
 
     public static T Find<T>(string name)
