@@ -203,18 +203,6 @@ namespace UnityEngine.UI
         public Text captionText;
         public List<OptionData> options = new List<OptionData>();
         public UnityEvent<int> onValueChanged = new UnityEvent<int>();
-        int current;
-
-        public int value
-        {
-            get { return current; }
-            set
-            {
-                current = value;
-                captionText.text = options[value].text;
-                onValueChanged.Invoke(value);
-            }
-        }
 
         internal override string Describe()
         {
