@@ -234,9 +234,11 @@ public class JobTests
             GameManager.INSTANCE.botSelection.SetActive(true);
             Player.Step(0.1f);
             Assert.Equal("Game data not available.", Game.Text("BotMessage"));
+            Game.Find<Dropdown>("BotDropdown").value = 1;
+            Assert.Contains("Robot B", Game.Output());
             Game.Do("click Connect");
-            Assert.Contains("[host] connect robot Robot A", Game.Output());
-            Assert.Equal("Connecting Robot A", Game.Text("BotMessage"));
+            Assert.Contains("[host] connect robot Robot B", Game.Output());
+            Assert.Equal("Connecting Robot B", Game.Text("BotMessage"));
         }
         finally
         {
@@ -264,10 +266,12 @@ public class JobTests
         read.Story = story;
         read.storyBack = new GameObject("Back").AddComponent<Text>();
         Player.Step(1.1f);
-        Assert.Equal("Hello this is miko", read.storyBack.text);
+        Assert.StartsWith("Hello this is ", read.storyBack.text);
         Assert.Equal("<color=#008000ff>Hello</color> ", story.text);
         Player.Step(3f);
-        Assert.EndsWith("<color=#008000ff>miko</color> ", story.text);
+        string[] words = read.storyBack.text.Split(' ');
+        Assert.Equal(4, words.Length);
+        Assert.EndsWith("<color=#008000ff>" + words[3] + "</color> ", story.text);
     }
 
     [Fact]

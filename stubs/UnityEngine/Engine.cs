@@ -92,11 +92,6 @@ namespace UnityEngine
 
         public Transform transform { get; private set; }
 
-        public bool activeSelf
-        {
-            get { return active; }
-        }
-
         public bool activeInHierarchy
         {
             get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
@@ -188,12 +183,6 @@ namespace UnityEngine
         public Transform transform
         {
             get { return gameObject.transform; }
-        }
-
-        public override string name
-        {
-            get { return gameObject.name; }
-            set { gameObject.name = value; }
         }
 
         public T GetComponent<T>()
@@ -317,11 +306,6 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time
-        {
-            get { return (float)Player.now; }
-        }
-
         public static float deltaTime { get; internal set; }
 
         public static float realtimeSinceStartup

@@ -1,4 +1,4 @@
-// Stand-in for the SimpleJSON library: JSON.Parse and JSONNode with int and string indexers, on
+// Stand-in for the SimpleJSON library: JSON.Parse and JSONNode with an int indexer, on
 // Newtonsoft.Json's JToken. A missing element is an empty node.
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -28,15 +28,6 @@ namespace SimpleJSON
             {
                 JArray array = token as JArray;
                 return new JSONNode(array != null && aIndex >= 0 && aIndex < array.Count ? array[aIndex] : null);
-            }
-        }
-
-        public JSONNode this[string aKey]
-        {
-            get
-            {
-                JObject obj = token as JObject;
-                return new JSONNode(obj == null ? null : obj[aKey]);
             }
         }
 

@@ -121,7 +121,6 @@ namespace UnityEngine.UI
 
         public ToggleGroup group
         {
-            get { return toggleGroup; }
             set
             {
                 toggleGroup = value;
@@ -203,6 +202,23 @@ namespace UnityEngine.UI
         public Text captionText;
         public List<OptionData> options = new List<OptionData>();
         public UnityEvent<int> onValueChanged = new UnityEvent<int>();
+        int chosen;
+
+        /// <summary>Choosing an option shows its text in the caption and raises onValueChanged.</summary>
+        public int value
+        {
+            get { return chosen; }
+            set
+            {
+                if (chosen == value)
+                {
+                    return;
+                }
+                chosen = value;
+                captionText.text = options[value].text;
+                onValueChanged.Invoke(value);
+            }
+        }
 
         internal override string Describe()
         {
