@@ -71,8 +71,10 @@ public class TTSManager : MonoBehaviour {
         para = new List<string>();
         overlay = new List<string>();
         paragraf = Regex.Split(paragraph, splitPattern);
-        overlayPara = Regex.Replace(overlayPara, "\n", newLineChar);
-        overlayPara = Regex.Replace(overlayPara, "\t", tabChar);
+        // A space stays before each marker, so a sentence that ends at a line break or tab splits
+        // here as it does in the spoken text.
+        overlayPara = Regex.Replace(overlayPara, "\n", " " + newLineChar);
+        overlayPara = Regex.Replace(overlayPara, "\t", " " + tabChar);
         string[] sentTSS = Regex.Split(paragraph, splitPattern);
 
         string[] sentOverlay = Regex.Split(overlayPara, splitPattern);

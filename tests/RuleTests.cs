@@ -47,6 +47,13 @@ public class RuleTests
         string output = Game.Output();
         Assert.Contains("[robot says] Mother made kich dee for dinner.\n", output);
         Assert.Contains("[robot says] \\pau=700\\ It smelled of warm spices, rice and lentils.\n", output);
+        Game.Do("click StoryClose");
+        DataManager.INSTANCE.STORIES.stories[0].storyFrame[0].paragraph = "The sun was hot.\nThey ran to the river.";
+        Game.Do("click Page1");
+        Game.Do("click Cover", 2.5f);
+        Game.Do("click Play", 2.5f);
+        Assert.Contains("[robot says] They ran to the river.", Game.Output());
+        Assert.Equal("The sun was hot. \nThey ran to the river.", Game.Text("StoryOverlay"));
     }
 
     [Fact]
