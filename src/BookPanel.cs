@@ -164,9 +164,9 @@ public class BookPanel : MonoBehaviour
                         buttonPic.transform.parent.parent.GetComponent<Button>().interactable = false;
                     }
                 }
-                // Dividing by 8 gives the last grid page index next can reach; 20 front pages give
-                // 2.
-                totPages = this.frontPages.Length >> 3;
+                // Dividing the last story index by 8 gives the last grid page index next can reach;
+                // 20 or 24 front pages give 2.
+                totPages = (this.frontPages.Length - 1) >> 3;
 
                 // Grid view always plays the splash expression, whatever stories are shown.
                 AndroidInterface.INSTANCE.ExpressionPlay(Expressions.Instance.spalsh.text);
@@ -445,16 +445,15 @@ public class BookPanel : MonoBehaviour
         Color32 c = listViewFrontPage.gameObject.GetComponent<Image>().color;
         listViewFrontPage.gameObject.GetComponent<Image>().color = new Color32(c.r, c.g, c.b, 0);
         LeanTween.color(listViewFrontPage.gameObject.GetComponent<RectTransform>(), new Color32(c.r, c.g, c.b, 255), 0.6f).setEase(LeanTweenType.easeInOutQuad);
-        // The current page number grows to 2.5. Its neighbours on each side return to 1.5, with
-        // guards at both ends of pageNumbers.
+        // The current page number grows to 2.5 and every other one returns to 1.5, so a page
+        // chosen away from the last one leaves no other page number enlarged.
         LeanTween.scale(pageNumbers[listSeek].gameObject, new Vector3(2.5f, 2.5f, 1f), 0.2f).setEase(LeanTweenType.linear);
-        if (listSeek > 0)
+        for (int i = 0; i < pageNumbers.Length; i++)
         {
-            LeanTween.scale(pageNumbers[listSeek - 1].gameObject, new Vector3(1.5f, 1.5f, 1.5f), 0.2f).setEase(LeanTweenType.linear);
-        }
-        if (listSeek < pageNumbers.Length - 1)
-        {
-            LeanTween.scale(pageNumbers[listSeek + 1].gameObject, new Vector3(1.5f, 1.5f, 1.5f), 0.2f).setEase(LeanTweenType.linear);
+            if (i != listSeek)
+            {
+                LeanTween.scale(pageNumbers[i].gameObject, new Vector3(1.5f, 1.5f, 1.5f), 0.2f).setEase(LeanTweenType.linear);
+            }
         }
     }
 
