@@ -74,8 +74,8 @@ public class FAnalytics : MonoBehaviour
             isFirstTime = false;
             print("First Session event send");
             analyticsField_Local.Session++;
-            PlayerPrefs.SetInt("Number of times played", session);
-            SendEvent("Number of times played", session.ToString());
+            PlayerPrefs.SetInt("Number of times played", analyticsField_Local.Session);
+            SendEvent("Number of times played", analyticsField_Local.Session.ToString());
         }
 
     }
