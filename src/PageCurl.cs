@@ -50,6 +50,7 @@ public class PageCurl : MonoBehaviour {
 
     public void StopPageCurl()
     {
+        StopAllCoroutines();
         spriteRenderer.enabled = false;
     }
 }

@@ -266,6 +266,11 @@ namespace UnityEngine
             return c;
         }
 
+        public void StopAllCoroutines()
+        {
+            Player.routines.RemoveAll(c => c.owner == this);
+        }
+
         public void Invoke(string methodName, float time)
         {
             Player.Schedule(time, this, () => Player.Call(this, methodName));
