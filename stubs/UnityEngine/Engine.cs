@@ -498,7 +498,7 @@ namespace UnityEngine
 
         internal static void Sleep(MonoBehaviour mb)
         {
-            routines.RemoveAll(c => c.owner == mb);
+            mb.StopAllCoroutines();
             if (mb.live)
             {
                 mb.live = false;
