@@ -129,7 +129,7 @@ public class GameManager : MonoBehaviour {
     }
 
     [ContextMenu("Clear Playerprefs")]
-    public void jhkasjk()
+    public void ClearPlayerPrefs()
     {
         Debug.Log("Clearing PlayerPrefs");
         PlayerPrefs.DeleteAll();

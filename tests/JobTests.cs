@@ -162,7 +162,7 @@ public class JobTests
         Assert.True(DataManager.INSTANCE.STORY_CONFIG.storySet[2].locked);
         Game.Do("click Page9");
         Assert.False(Game.Shown("CoverLock"));
-        GameManager.INSTANCE.jhkasjk();
+        GameManager.INSTANCE.ClearPlayerPrefs();
         Assert.Equal("", PlayerPrefs.GetString("config"));
     }
 
