@@ -355,7 +355,7 @@ public class BookPanel : MonoBehaviour
         LeanTween.delayedCall(0.1f, () =>
         {
             SoundManager.INSTANCE.AMBIENT_SOUND_MUTE = false;
-            SoundManager.INSTANCE.playAmbientSound("AmbientSound2");
+            SoundManager.INSTANCE.playAmbientSound(Constants.AMBIENT_SOUND_2);
         });
     }
 

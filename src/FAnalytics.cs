@@ -74,8 +74,8 @@ public class FAnalytics : MonoBehaviour
             isFirstTime = false;
             print("First Session event send");
             analyticsField_Local.Session++;
-            PlayerPrefs.SetInt("Number of times played", analyticsField_Local.Session);
-            SendEvent("Number of times played", analyticsField_Local.Session.ToString());
+            PlayerPrefs.SetInt(Constants.SESSION_PLAYED_COUNT, analyticsField_Local.Session);
+            SendEvent(Constants.SESSION_PLAYED_COUNT, analyticsField_Local.Session.ToString());
         }
 
     }
@@ -126,8 +126,8 @@ public class FAnalytics : MonoBehaviour
 
     public void TotalTimeSpentInGame()
     {
-        PlayerPrefs.SetFloat("Played Duration", timeSpent);
-        SendEvent("Played Duration", timeSpent.ToString());
+        PlayerPrefs.SetFloat(Constants.DURATION, timeSpent);
+        SendEvent(Constants.DURATION, timeSpent.ToString());
     }
 
     void OnApplicationPause()

@@ -45,16 +45,16 @@ public class SoundManager : MonoBehaviour
     {
 
         DontDestroyOnLoad(gameObject);
-        if (PlayerPrefs.GetInt("firsttime") == 0)
+        if (PlayerPrefs.GetInt(Constants.FIRST_TIME) == 0)
         {
             ambientVol = 0.75f;
             clipVol = 1.0f;
-            PlayerPrefs.SetInt("firsttime", 1);
+            PlayerPrefs.SetInt(Constants.FIRST_TIME, 1);
         }
         else
         {
-            ambientVol = PlayerPrefs.GetFloat("ambvol");
-            clipVol = PlayerPrefs.GetFloat("clipvol");
+            ambientVol = PlayerPrefs.GetFloat(Constants.AMB_VOL);
+            clipVol = PlayerPrefs.GetFloat(Constants.CLIP_VOL);
         }
         bgSource = gameObject.AddComponent<AudioSource>();
         bgSource.loop = true;
@@ -156,7 +156,7 @@ public class SoundManager : MonoBehaviour
         {
             ambientVol = value;
             bgSource.volume = ambientVol;
-            PlayerPrefs.SetFloat("ambvol", ambientVol);
+            PlayerPrefs.SetFloat(Constants.AMB_VOL, ambientVol);
         }
     }
     public float CLIP_VOL
@@ -173,7 +173,7 @@ public class SoundManager : MonoBehaviour
             playSelection.volume = clipVol;
             rewindSelect.volume = clipVol;
             stopPause.volume = clipVol;
-            PlayerPrefs.SetFloat("clipvol", clipVol);
+            PlayerPrefs.SetFloat(Constants.CLIP_VOL, clipVol);
         }
     }
 
