@@ -475,8 +475,7 @@ public class BookPanel : MonoBehaviour
         {
             return index;
         }
-        int tmp = (gridSeek << 3) + index;
-        return tmp;
+        return (gridSeek << 3) + index;
     }
 
     private int CheckLockList()

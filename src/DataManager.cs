@@ -127,7 +127,7 @@ public class DataManager : MonoBehaviour
         storyIndex = index;
 
         LeanTween.delayedCall(0.5f, ()=> {
-            SoundManager.INSTANCE.playAmbientSound(stories.stories[index].bgMusic.ToString());
+            SoundManager.INSTANCE.playAmbientSound(stories.stories[index].bgMusic);
         });
 
     }
@@ -178,8 +178,7 @@ public class DataManager : MonoBehaviour
             storyConfig.storySet[set + 1].locked = true;
         }
 
-        string tempString = JsonUtility.ToJson(storyConfig);
-        PlayerPrefs.SetString(CONFIG_PREF, tempString);
+        PlayerPrefs.SetString(CONFIG_PREF, JsonUtility.ToJson(storyConfig));
     }
 
     public bool CheckStoryFlag()

@@ -32,7 +32,7 @@ public class SoundManager : MonoBehaviour
                 if (instance == null)
                 {
                     GameObject go = new GameObject("SoudManager");
-                    instance = go.AddComponent<SoundManager>() as SoundManager;
+                    instance = go.AddComponent<SoundManager>();
                 }
             }
             return instance;

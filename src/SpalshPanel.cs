@@ -10,7 +10,6 @@ public class SpalshPanel : MonoBehaviour
     //This method intializes the Data manager and the book panel, then switches over to the book panel
     public void Init()
     {
-        Color32 c = gameObject.GetComponent<Image>().color;
         // Must run before bookPanel.Init, whose setStoryPages reads DataManager stories, sprites
         // and config.
         DataManager.INSTANCE.init();

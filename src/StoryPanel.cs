@@ -219,22 +219,16 @@ public class StoryPanel : MonoBehaviour
         // the key "word", so punctuation blocks a replacement.
         string[] temp = storyText.text.Split(' ');
 
-        string str = string.Empty;
-
         for (int i = 0; i < temp.Length; i++)
         { 
 
 			if (DataManager.INSTANCE.WRONG_TO_REPLACE.ContainsKey(temp[i].Trim ()))
             {
-				string replacementString = string.Empty; 
-
-				replacementString = DataManager.INSTANCE.WRONG_TO_REPLACE[temp[i].Trim ()];
-
-                temp[i] = replacementString;
+                temp[i] = DataManager.INSTANCE.WRONG_TO_REPLACE[temp[i].Trim ()];
             }
         }
 
-        str = string.Join(" ", temp);
+        string str = string.Join(" ", temp);
 
         // The replaced text is what gets spoken, while the original text stays on screen.
         TTSManager.INSTANCE.SetTTSPara(str, storyText.text);

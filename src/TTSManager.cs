@@ -50,7 +50,7 @@ public class TTSManager : MonoBehaviour {
                 if (instance == null)
                 {
                     GameObject go = new GameObject("TTSManager");
-                    instance = go.AddComponent<TTSManager>() as TTSManager;
+                    instance = go.AddComponent<TTSManager>();
                 }
             }
             return instance;
@@ -122,7 +122,6 @@ public class TTSManager : MonoBehaviour {
                     overSent.Append(" " + overlay[count]);
                     SendOverText(overSent);
                 }
-                AndroidUnityData des = new AndroidUnityData();
             }
             else
             {
