@@ -188,11 +188,11 @@ public class DataManager : MonoBehaviour
 
     public bool CheckStoryFlag(int sIndex)
     {
-        int sIndex1 = (sIndex + sIndex / 3) & 3;
+        int lockIndex = sIndex % 3;
         
         print(JsonUtility.ToJson(storyConfig));
-        print(storyConfig.storySet[sIndex / 3].storyLock[sIndex1].flag + " "+ storyConfig.storySet[sIndex / 3].storyLock[sIndex1].storyName);
-        return storyConfig.storySet[sIndex / 3].storyLock[sIndex1].flag;
+        print(storyConfig.storySet[sIndex / 3].storyLock[lockIndex].flag + " "+ storyConfig.storySet[sIndex / 3].storyLock[lockIndex].storyName);
+        return storyConfig.storySet[sIndex / 3].storyLock[lockIndex].flag;
     }
 
     public bool CheckStoryFlag(string storyName)
