@@ -121,7 +121,6 @@ public static class Scenes
         game.botSelection = select.gameObject;
 
         game.spalshPanel = Add<SpalshPanel>("Splash", canvas);
-        game.spalshPanel.gameObject.AddComponent<Image>();
 
         game.bookPanel = Books(canvas);
         game.storyPanel = Story(canvas);
